@@ -1,0 +1,69 @@
+using DG.Tweening;
+using UnityEngine;
+
+namespace Ibis.Audio
+{
+    public class MusicPlayer : AudioPlayer
+    {
+        MusicClipData clipData;
+
+        /// <summary>
+        /// Applies the current music volume at once, then follows later changes.
+        /// </summary>
+        protected override void SuscribeToEvents()
+        {
+            if (audioManager)
+            {
+                UpdateMainVolume(audioManager.Settings.MusicVolume);
+
+                audioManager.OnMusicVolumeChanged += UpdateMainVolume;
+            }
+        }
+
+        protected override void UnsuscribeToEvents()
+        {
+            if (audioManager)
+            {
+                audioManager.OnMusicVolumeChanged -= UpdateMainVolume;
+            }
+        }
+
+        protected override void ClipSetup(ClipData clip)
+        {
+            // Null if the clip is not a MusicClipData; PlayClip and StopClip then throw.
+            clipData = clip as MusicClipData;
+        }
+
+        protected override void PlayClip()
+        {
+            if (clipData.FadeInTime > 0f)
+            {
+                // Starts silent and fades up to main × clip volume.
+                audioSource.volume = 0f;
+                audioSource.Play();
+                audioSource.DOFade(Volume, clipData.FadeInTime);
+            }
+            else
+            {
+                audioSource.volume = Volume;
+                audioSource.Play();
+            }
+
+            // Tells the manager this player is now active, which stops the previous one.
+            audioManager.OnMusicPlayed(this);
+        }
+
+        public void StopClip()
+        {
+            // Stop is called later, once the fade-out ends.
+            if (clipData.FadeOutTime > 0f)
+            {
+                audioSource.DOFade(0f, clipData.FadeOutTime).OnComplete(() => { audioSource.Stop(); });
+            }
+            else
+            {
+                audioSource.Stop();
+            }
+        }
+    }
+}

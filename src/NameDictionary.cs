@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Lookup of T by name; Objects holds what PopulateFrom finds, while lookups read objectDictionary.
+/// </summary>
+public class NameDictionary<T>
+{
+    // Populate from list
+    public List<T> Objects = new List<T>();
+
+    // The actual dictionary
+    private Dictionary<string, T> objectDictionary = new Dictionary<string, T>();
+
+    public void PopulateFrom(GameObject parent)
+    {
+        // Replaces Objects with the components on the parent itself only, not its children.
+        Objects = parent.GetComponents<T>().ToList();
+    }
+
+    // Method to get an object by its name
+    public bool TryGetValue(string key, out T value)
+    {
+        // On a miss, value is default(T).
+        if (objectDictionary.TryGetValue(key, out value))
+        {
+            return true;
+        }
+        return false;
+    }
+
+    // Check if object exists by name
+    public bool HasKey(string key)
+    {
+        return objectDictionary.ContainsKey(key);
+    }
+}
