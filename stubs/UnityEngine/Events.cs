@@ -1,0 +1,41 @@
+// Stand-in for the Unity engine (UnityEngine.Events): UnityEvent and UnityEvent<T>. The
+// inspector's persistent listeners are the host's AddListener calls.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    public class UnityEvent
+    {
+        [SerializeField] List<UnityAction> listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) => listeners.Add(call);
+
+        public void RemoveListener(UnityAction call) => listeners.Remove(call);
+
+        public void Invoke()
+        {
+            foreach (var call in listeners.ToArray()) call();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0>
+    {
+        [SerializeField] List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+
+        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (var call in listeners.ToArray()) call(arg0);
+        }
+    }
+}
