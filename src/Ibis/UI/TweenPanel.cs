@@ -50,16 +50,15 @@ namespace Ibis.UI
                     }
                     else
                     {
-                        // The delay is applied twice: once here and again as the tween's own start
-                        // delay, so a delay of 0.5 waits about 1 second before the alpha starts
-                        // moving.
+                        // The delay is waited here once; the tween itself starts without a further
+                        // delay.
                         Tween.Delay(delay, delegate ()
                         {
                             if (callEvents) EventCallbacks(show);
 
                             // Keeping the handle lets a later call replace it; completion sets the
                             // final state and raycast blocking.
-                            tween = Tween.Alpha(canvasGroup, show ? 1 : 0, tweenTime, ease, 1, CycleMode.Restart, delay, 0f, true)
+                            tween = Tween.Alpha(canvasGroup, show ? 1 : 0, tweenTime, ease, 1, CycleMode.Restart, 0f, 0f, true)
                                 .OnComplete(() => CompleteTween(show, callEvents), false);
                         }, false, false);
                     }
@@ -80,7 +79,7 @@ namespace Ibis.UI
                             if (callEvents) EventCallbacks(show);
 
                             // Slide duration comes from slideTime, not the tweenTime argument.
-                            tween = Tween.UIAnchoredPosition(rectTransform, show ? slideShowPosition : slideHidePosition, slideTime, ease, 1, CycleMode.Restart, delay, 0f, true)
+                            tween = Tween.UIAnchoredPosition(rectTransform, show ? slideShowPosition : slideHidePosition, slideTime, ease, 1, CycleMode.Restart, 0f, 0f, true)
                                 .OnComplete(() => CompleteTween(show, callEvents), false);
                         }, false, false);
                     }
