@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Lookup of T by name; Objects holds what PopulateFrom finds, while lookups read objectDictionary.
+/// Lookup of T by name: PopulateFrom fills Objects and keys each in objectDictionary by its object's name.
 /// </summary>
 public class NameDictionary<T>
 {
@@ -15,8 +15,13 @@ public class NameDictionary<T>
 
     public void PopulateFrom(GameObject parent)
     {
-        // Replaces Objects with the components on the parent itself only, not its children.
-        Objects = parent.GetComponents<T>().ToList();
+        // Replaces Objects with the components of the parent's children; the first of a name keeps it.
+        Objects = parent.GetComponentsInChildren<T>().ToList();
+        objectDictionary = new Dictionary<string, T>();
+        foreach (T item in Objects)
+        {
+            objectDictionary.TryAdd((item as Component).name, item);
+        }
     }
 
     // Method to get an object by its name

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Ibis.UI;
 using StandIn;
+using Unity.Cinemachine;
 using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
@@ -113,5 +115,199 @@ public class UtilityTests : EngineTest
         Assert.Equal(new Dictionary<string, float> { ["speed"] = 2f }, floats);
         Assert.Equal(new Dictionary<string, string> { ["name"] = "Bubble" }, strings);
         Assert.Equal(new Dictionary<string, bool> { ["alive"] = true }, bools);
+    }
+
+    [Fact]
+    public void CameraSwitchKeysChildCamerasByParentAndTurnsOneOn()
+    {
+        CameraSwitch cameras = null;
+        CinemachineCamera wide = null, close = null;
+        Load(() =>
+        {
+            cameras = Add<CameraSwitch>("Cameras");
+            var rig = new GameObject("Rig");
+            rig.transform.SetParent(cameras.transform);
+            wide = Add<CinemachineCamera>("Wide");
+            wide.transform.SetParent(rig.transform);
+            close = Add<CinemachineCamera>("Close");
+            close.transform.SetParent(cameras.transform);
+            cameras.FindTargets();
+            cameras.FindTargets();
+            cameras.SwitchDefaultOnStart = true;
+            cameras.DefaultKey = "Rig/Wide";
+        });
+
+        Assert.Equal(new[] { "Rig/Wide", "Cameras/Close" }, cameras.Targets.Keys);
+        Assert.True(wide.gameObject.activeSelf);
+        Assert.False(close.gameObject.activeSelf);
+        cameras.Switch("Cameras/Close");
+        Assert.True(close.gameObject.activeSelf);
+        Assert.True(close.Priority > wide.Priority);
+        Assert.Equal("Cameras/Close", cameras.CurrentKey);
+    }
+
+    [Fact]
+    public void StorySwitchAddsFindsAndShowsItsScenes()
+    {
+        StorySceneSwitch story = null;
+        StoryScene chase = null;
+        Transform actor = null;
+        Load(() =>
+        {
+            story = Add<StorySceneSwitch>("Story");
+            story.StoryScenePrefab = Host.Prefab("Intro").AddComponent<StoryScene>();
+            actor = new GameObject("Actor").transform;
+            foreach (var id in new[] { "Chase", "Chase", "Ending" })
+            {
+                var scene = Add<StoryScene>(id);
+                scene.transform.SetParent(story.transform);
+                chase ??= scene;
+            }
+            var mark = Add<MoveTarget>("Mark");
+            mark.transform.SetParent(chase.transform);
+            mark.transform.position = new Vector3(4f, 0f, 0f);
+            mark.Target = actor;
+            chase.MoveTargets.Add(mark);
+            chase.UseCamera = true;
+            chase.Camera = Add<CinemachineCamera>("ChaseCamera");
+            Add<CinemachineCamera>("Other").Priority = 3;
+            story.FindTargets();
+        });
+        story.AddStoryScene();
+        var log = new List<string>();
+        chase.OnShow.AddListener(() => log.Add("show"));
+        chase.OnHide.AddListener(() => log.Add("hide"));
+
+        Assert.Equal(new[] { "Chase", "Ending", "Intro" }, story.Targets.Keys);
+        Assert.Same(story.transform, story.Targets["Intro"].StoryScene.transform.parent);
+        Assert.Same(chase, story.Targets["Chase"].StoryScene);
+        story.Switch("Chase");
+        Host.Frame();
+        Assert.Equal(new Vector3(4f, 0f, 0f), actor.position);
+        Assert.Equal(4, chase.Camera.Priority);
+        story.Switch("Chase", false);
+        Assert.Equal(new[] { "show", "hide" }, log);
+        chase.SetCameraName();
+        Assert.Equal("Story/Chase", chase.Camera.name);
+    }
+
+    [Fact]
+    public void MoveTargetMovesOrReturnsItsTargetInLateUpdateAndTheLastCallWins()
+    {
+        var target = new GameObject("Actor").transform;
+        target.position = new Vector3(1f, 0f, 0f);
+        var mark = Add<MoveTarget>();
+        mark.Target = target;
+        mark.transform.position = new Vector3(5f, 5f, 0f);
+        Host.Frame();
+
+        mark.Move();
+        Assert.Equal(new Vector3(1f, 0f, 0f), target.position);
+        Host.Frame();
+        Assert.Equal(new Vector3(5f, 5f, 0f), target.position);
+        mark.Return();
+        mark.Move();
+        mark.Return();
+        Host.Frame();
+        Assert.Equal(new Vector3(1f, 0f, 0f), target.position);
+    }
+
+    [Fact]
+    public void NameDictionaryFindsTheChildrensComponentsByName()
+    {
+        var parent = new GameObject("Parent");
+        var groups = new List<CanvasGroup>();
+        foreach (var name in new[] { "A", "B" })
+        {
+            groups.Add(Add<CanvasGroup>(name));
+            groups[^1].transform.SetParent(parent.transform);
+        }
+        var lookup = new NameDictionary<CanvasGroup>();
+        lookup.PopulateFrom(parent);
+
+        Assert.Equal(groups, lookup.Objects);
+        Assert.True(lookup.TryGetValue("B", out var found));
+        Assert.Same(groups[1], found);
+        Assert.True(lookup.HasKey("A"));
+        Assert.False(lookup.HasKey("Parent"));
+    }
+
+    [Fact]
+    public void UIHelpersKeepOriginsClampPositionsAndReportMoves()
+    {
+        var origin = Add<UIAnchoredOrigin>();
+        var rect = origin.GetComponent<RectTransform>();
+        rect.anchoredPosition = new Vector2(10f, 20f);
+        origin.SetOrigin();
+        rect.anchoredPosition = Vector2.zero;
+        origin.ResetToOrigin();
+        Assert.Equal(new Vector2(10f, 20f), rect.anchoredPosition);
+
+        var clamp = Add<UIClampPosition>();
+        var clamped = clamp.GetComponent<RectTransform>();
+        clamp.Padding = new Vector2(10f, 10f);
+        var cases = new[]
+        {
+            (UIClampPosition.AnchorMode.TopLeft, false, new Vector2(1850f, 5f), new Vector2(1850f, 0f)),
+            (UIClampPosition.AnchorMode.TopLeft, true, new Vector2(1850f, -1000f), new Vector2(1800f, -960f)),
+            (UIClampPosition.AnchorMode.Center, false, new Vector2(2000f, -2000f), new Vector2(950f, -530f)),
+            (UIClampPosition.AnchorMode.Center, true, new Vector2(-2000f, 2000f), new Vector2(-900f, 480f)),
+        };
+        foreach (var (mode, fully, position, expected) in cases)
+        {
+            clamp.Mode = mode;
+            clamp.AlwaysFullyOnScreen = fully;
+            clamped.anchoredPosition = position;
+            Host.Frame();
+            Assert.Equal(expected, clamped.anchoredPosition);
+        }
+
+        var events = Add<UITransformEvents>();
+        var moves = new List<Vector2>();
+        events.OnAnchoredMove.AddListener(moves.Add);
+        events.OnAnchoredUpdate.AddListener(moves.Add);
+        Host.Frame();
+        events.GetComponent<RectTransform>().anchoredPosition = new Vector2(3f, 4f);
+        Host.Frame();
+        Host.Frame();
+        Assert.Equal(new[] { new Vector2(3f, 4f), new Vector2(3f, 4f) }, moves);
+    }
+
+    [Fact]
+    public void ZoomPlacesItsCameraAtTheScaledViewportPointAndResets()
+    {
+        Zoom zoom = null;
+        Load(() =>
+        {
+            var main = Add<Camera>("Main Camera");
+            main.tag = "MainCamera";
+            main.transform.position = new Vector3(0f, 0f, -10f);
+            zoom = Add<Zoom>();
+            zoom.ZoomCamera = Add<Camera>("ZoomCamera");
+            zoom.ZoomUI = Add<ZoomUI>();
+            zoom.ZoomUI.Panel = Add<TweenPanel>("Panel");
+            zoom.ZoomUI.UIHandle = Add<UIAnchoredOrigin>("Handle");
+            zoom.ZoomUI.UIHandle.OriginPosition = new Vector2(10f, 10f);
+        });
+        var handle = zoom.ZoomUI.UIHandle.GetComponent<RectTransform>();
+        var panel = zoom.ZoomUI.Panel;
+
+        zoom.SetCameraPosition(new Vector2(0.5f, 0.5f));
+        var position = zoom.ZoomCamera.transform.position;
+        Assert.Equal(0f, position.x, 4);
+        Assert.Equal(3f, position.y, 4);
+        Assert.Equal(-10f + 0.0002f, position.z, 4);
+        zoom.EnableCamera(true);
+        zoom.ZoomUI.Hide();
+        zoom.ZoomUI.Show();
+        Assert.True(zoom.ZoomCamera.enabled);
+        Assert.Equal(1f, panel.canvasGroup.alpha);
+        handle.anchoredPosition = new Vector2(50f, 50f);
+
+        zoom.Reset();
+        Assert.Equal(Vector3.zero, zoom.ZoomCamera.transform.localPosition);
+        Assert.False(zoom.ZoomCamera.enabled);
+        Assert.Equal(0f, panel.canvasGroup.alpha);
+        Assert.Equal(new Vector2(10f, 10f), handle.anchoredPosition);
     }
 }

@@ -117,6 +117,9 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+            => Tree(includeInactive).SelectMany(go => go.components.OfType<T>()).ToArray();
+
         internal IEnumerable<GameObject> Tree(bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) yield break;
@@ -144,8 +147,7 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-            => gameObject.Tree(includeInactive).SelectMany(go => go.components.OfType<T>()).ToArray();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
     }
 
     public class Behaviour : Component
