@@ -171,8 +171,11 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (var go in objects) go.destroyed = true;
-            foreach (var b in behaviours) b.destroyed = true;
+            foreach (var go in objects)
+            {
+                go.destroyed = true;
+                go.components.ForEach(c => c.destroyed = true);
+            }
             objects.Clear();
             behaviours.Clear();
             coroutines.Clear();
