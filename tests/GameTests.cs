@@ -121,6 +121,33 @@ public class GameTests : EngineTest
     }
 
     [Fact]
+    public void SwipesTooShortHeldTooLongOrByTheDeadPushNothing()
+    {
+        var player = LoadGameplay().Player;
+        var body = player.GetComponent<Rigidbody2D>();
+        void Drag(float pixels, float hold)
+        {
+            Host.MouseAt(960f, 540f);
+            Host.MouseButton(true);
+            Host.Run(hold);
+            Host.MouseAt(960f + pixels, 540f);
+            Host.MouseButton(false);
+            Host.Frame();
+        }
+
+        Drag(100f, 0.1f);
+        Drag(324f, 5.5f);
+        Assert.Equal(0f, body.velocity.x);
+        FindAnyObjectByType<Swipe>().MaxHoldTime = -1f;
+        Drag(324f, 5.5f);
+        Assert.True(body.velocity.x > 0f);
+        player.Hurt(100f);
+        body.velocity = Vector2.zero;
+        Drag(324f, 0.1f);
+        Assert.Equal(0f, body.velocity.x);
+    }
+
+    [Fact]
     public void AHeldClickGrowsTheWaveAndItsBubbleUntilReleased()
     {
         var manager = LoadGameplay();
@@ -138,6 +165,13 @@ public class GameTests : EngineTest
         Host.Frame();
         Assert.True(bubble == null);
 
+        Host.MouseButton(true);
+        Host.Run(0.5f);
+        Assert.NotNull(visualizer.GetBubbleInstance());
+        Host.Run(0.3f);
+        Assert.Null(visualizer.GetBubbleInstance());
+        Host.MouseButton(false);
+        Host.Frame();
         manager.GameOver = true;
         Host.MouseButton(true);
         Host.Run(0.1f);

@@ -143,6 +143,7 @@ public class UtilityTests : EngineTest
         cameras.Switch("Cameras/Close");
         Assert.True(close.gameObject.activeSelf);
         Assert.True(close.Priority > wide.Priority);
+        cameras.Switch("Unknown");
         Assert.Equal("Cameras/Close", cameras.CurrentKey);
     }
 

@@ -25,7 +25,7 @@ namespace UnityEngine
         internal static int SceneOfNewObjects => building > 0 && buildingScene >= 0 ? buildingScene : SceneManagement.SceneManager.activeIndex;
 
         internal static IEnumerable<T> All<T>() => objects.Where(go => !go.destroyed && !go.isPrefab)
-            .SelectMany(go => go is T self ? new[] { self } : go.components.OfType<T>()).ToList();
+            .SelectMany(go => go.components.OfType<T>()).ToList();
 
         internal static void Wake(Behaviour b)
         {
@@ -126,8 +126,12 @@ namespace UnityEngine
             }
             foreach (var tween in tweens.ToList()) tween.Advance(dt);
             Each("LateUpdate");
-            foreach (var obj in toDestroy.ToList()) DestroyNow(obj);
-            toDestroy.Clear();
+            while (toDestroy.Count > 0)
+            {
+                var obj = toDestroy[0];
+                toDestroy.RemoveAt(0);
+                DestroyNow(obj);
+            }
         }
 
         internal static void Destroy(Object obj)
@@ -203,10 +207,7 @@ namespace UnityEngine
         {
             var copy = new GameObject(source.name) { tag = source.tag, active = source.active };
             map[source] = copy;
-            foreach (var c in source.components)
-            {
-                map[c] = c is Transform && !(c is RectTransform) ? copy.transform : copy.AddComponent(c.GetType());
-            }
+            foreach (var c in source.components) map[c] = copy.AddComponent(c.GetType());
             foreach (var child in source.transform.children)
             {
                 var childCopy = CopyTree(child.gameObject, map);

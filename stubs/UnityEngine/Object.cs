@@ -45,7 +45,7 @@ namespace UnityEngine
         }
 
         public static T FindAnyObjectByType<T>() where T : Object
-            => Engine.All<T>().FirstOrDefault(o => !(o is Component c) || c.gameObject.activeInHierarchy);
+            => Engine.All<T>().FirstOrDefault(o => (o as Component).gameObject.activeInHierarchy);
     }
 
     public sealed class GameObject : Object
