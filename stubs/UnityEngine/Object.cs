@@ -27,8 +27,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, null, null);
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
             => Engine.Clone(original, position, rotation, null);
 
@@ -114,8 +112,6 @@ namespace UnityEngine
         Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c));
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
             => Tree(includeInactive).SelectMany(go => go.components.OfType<T>()).ToArray();

@@ -16,7 +16,6 @@ namespace UnityEngine
     public enum KeyCode
     {
         None,
-        Return,
         Escape,
         Space
     }
@@ -67,15 +66,10 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor,
         OSXPlayer,
         WindowsPlayer,
-        WindowsEditor,
-        IPhonePlayer,
-        Android,
         LinuxPlayer,
-        LinuxEditor,
-        WebGLPlayer
+        Android
     }
 
     public static class Application
