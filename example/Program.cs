@@ -38,7 +38,7 @@ public static class Program
         switch (words[0])
         {
             case "wait" when words.Length == 2 && float.TryParse(words[1], out var seconds):
-                for (int frames = (int)Math.Round(seconds / Host.FrameTime); frames > 0 && !quit; frames--) Host.Frame();
+                Host.Run(seconds);
                 Console.WriteLine(Status());
                 return true;
             case "mouse" when words.Length == 3 && float.TryParse(words[1], out var x) && float.TryParse(words[2], out var y):
