@@ -95,12 +95,25 @@ public class LibraryTests : EngineTest
         Assert.Equal(new[] { "click", "click" }, noPitch.played.ConvertAll(clip => clip.name));
         Assert.Equal(1f, noPitch.pitch);
         Assert.Equal(0.8f * 0.5f, noPitch.volume);
+        players.NoPitchSFXPlayer.PlayOneShotClip();
+        Assert.Equal(0.8f * 0.5f, noPitch.oneShotVolumes[^1]);
         Assert.Single(b.played);
+
+        // A track started on a player that is still fading out keeps playing.
+        audio.PlayMusic("storm");
+        audio.PlayMusic("calm");
+        audio.PlayMusic("storm");
+        Host.Run(0.6f);
+        Assert.True(b.isPlaying);
     }
 
     [Fact]
     public void ConfigVolumeChangesReachThePlayersAndMusicFadesOut()
     {
+        var early = Add<MusicPlayer>();
+        early.Play(new MusicClipData { AudioClip = Clip("calm") });
+        Assert.True(early.GetAudioSource.isPlaying);
+
         LoadAudio();
         audio.PlayMusic("calm");
         var a = Source(players.MusicPlayerA);

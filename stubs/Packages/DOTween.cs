@@ -1,5 +1,5 @@
-// Replacement for the DOTween package (outside code that can't be had here): DOFade on an
-// AudioSource, advanced by the stand-in engine's frames.
+// Replacement for the DOTween package (outside code that can't be had here): DOFade and DOKill on
+// an AudioSource, advanced by the stand-in engine's frames.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -27,5 +27,8 @@ namespace DG.Tweening
             return new Tweener(new TweenState(target, duration, 0f, () => start = target.volume,
                 t => target.volume = Mathf.Lerp(start, endValue, t)));
         }
+
+        public static int DOKill(this Component target, bool complete = false)
+            => Engine.tweens.RemoveAll(tween => ReferenceEquals(tween.target, target));
     }
 }

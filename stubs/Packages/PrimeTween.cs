@@ -1,5 +1,5 @@
 // Replacement for the PrimeTween package (outside code that can't be had here): Tween.Delay,
-// Tween.Alpha and Tween.UIAnchoredPosition, advanced by the stand-in engine's frames.
+// Tween.Alpha, Tween.UIAnchoredPosition and Stop, advanced by the stand-in engine's frames.
 using System;
 using UnityEngine;
 
@@ -38,6 +38,11 @@ namespace PrimeTween
             Vector2 start = Vector2.zero;
             return new Tween(new TweenState(target, duration, startDelay, () => start = target.anchoredPosition,
                 t => target.anchoredPosition = start + (endValue - start) * t));
+        }
+
+        public void Stop()
+        {
+            if (state != null) Engine.tweens.Remove(state);
         }
 
         public Tween OnComplete(Action onComplete, bool warnIfTargetDestroyed = true)

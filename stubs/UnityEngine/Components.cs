@@ -56,7 +56,14 @@ namespace UnityEngine
 
         public void Stop() => isPlaying = false;
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => played.Add(clip);
+        /// <summary>The volume each one-shot was heard at: the source's volume times its scale.</summary>
+        public readonly List<float> oneShotVolumes = new List<float>();
+
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+        {
+            played.Add(clip);
+            oneShotVolumes.Add(volume * volumeScale);
+        }
     }
 
     public sealed class AsyncOperation

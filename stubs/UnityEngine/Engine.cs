@@ -124,7 +124,7 @@ namespace UnityEngine
             {
                 if (!c.owner.gameObject.activeInHierarchy || !c.routine.MoveNext()) coroutines.Remove(c);
             }
-            foreach (var tween in tweens.ToList()) tween.Advance(dt);
+            foreach (var tween in tweens.ToList()) if (tweens.Contains(tween)) tween.Advance(dt);
             Each("LateUpdate");
             while (toDestroy.Count > 0)
             {

@@ -36,6 +36,8 @@ namespace Ibis.Audio
 
         protected override void PlayClip()
         {
+            // A fade still running on this source, such as the last track's fade-out, is dropped.
+            audioSource.DOKill();
             if (clipData.FadeInTime > 0f)
             {
                 // Starts silent and fades up to main × clip volume.
@@ -49,8 +51,8 @@ namespace Ibis.Audio
                 audioSource.Play();
             }
 
-            // Tells the manager this player is now active, which stops the previous one.
-            audioManager.OnMusicPlayed(this);
+            // Tells the manager, if any, this player is now active, which stops the previous one.
+            if (audioManager) audioManager.OnMusicPlayed(this);
         }
 
         public void StopClip()

@@ -42,7 +42,7 @@ namespace Ibis.Audio
 
         public void PlayOneShotClip()
         {
-            audioSource.PlayOneShot(clipData.AudioClip, Volume);
+            audioSource.PlayOneShot(clipData.AudioClip);
         }
     }
 }

@@ -39,6 +39,8 @@ namespace Ibis.UI
             // Blocks raycasts and marks the panel Fading before any wait, so Toggle ignores input
             // during the delay; start events are fired below instead.
             PrepareTween(show, false);
+            // A tween still running from an earlier call stops here, so it can't finish over this one.
+            tween.Stop();
             switch (mode)
             {
                 case Mode.Fade:
@@ -56,7 +58,7 @@ namespace Ibis.UI
                         {
                             if (callEvents) EventCallbacks(show);
 
-                            // Keeping the handle lets a later call replace it; completion sets the
+                            // Keeping the handle lets a later call stop it; completion sets the
                             // final state and raycast blocking.
                             tween = Tween.Alpha(canvasGroup, show ? 1 : 0, tweenTime, ease, 1, CycleMode.Restart, 0f, 0f, true)
                                 .OnComplete(() => CompleteTween(show, callEvents), false);
