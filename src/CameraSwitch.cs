@@ -19,14 +19,14 @@ public class CameraSwitch : SwitchDictionary<CameraSwitchItem>
 
         foreach (var camera in cameras)
         {
-            // Keeps only the part after the first slash, so names are not prefixed again on repeat
-            // runs.
+            // Keeps only the part after the last slash, so names are not prefixed again on repeat
+            // runs, even where the parent's name holds a slash.
             if (camera.name.Contains("/"))
             {
                 string[] split = camera.name.Split('/');
                 if (split.Length > 1)
                 {
-                    camera.name = split[1];
+                    camera.name = split[split.Length - 1];
                 }
             }
 

@@ -72,6 +72,8 @@ public class EnabledState : MonoBehaviour
     {
         // The state is on only when every disabling tag has been removed.
         bool state = DisabledTags.Count == 0;
+        // Set before the events, so listeners read the new value.
+        IsEnabled = state;
 
         Events.OnStateRefreshed?.Invoke(state);
         
@@ -83,9 +85,6 @@ public class EnabledState : MonoBehaviour
         {
             Events.OnDisabled?.Invoke();
         }
-
-        // IsEnabled is set after the events, so listeners still read the previous value.
-        IsEnabled = state;
     }
 
 }

@@ -79,6 +79,7 @@ public class InputHandler : MonoBehaviour
     {
         isPressing = false;
         currentRadius = 0f;
+        if (bubbleCollider != null) bubbleCollider.radius = currentRadius;
         fv.Fade();
 
     }

@@ -11,8 +11,10 @@ public class PausableTest : MonoBehaviour, IPausable
     private void Awake()
     {
         rigidbody = GetComponent<Rigidbody>();
-        // Subscribed in Awake but unsubscribed in OnDisable, so after it is re-enabled it no
-        // longer gets pause calls.
+    }
+
+    private void OnEnable()
+    {
         PauseManager.Suscribe(this);
     }
 

@@ -20,8 +20,10 @@ public class Splash : MonoBehaviour
         // Both must be children, or Awake throws on the null.
         videoEvents = GetComponentInChildren<VideoEvents>();
         fadePanel = GetComponentInChildren<TweenPanel>();
+    }
 
-        // Added in Awake but removed in OnDisable, so after re-enabling the listener is gone.
+    private void OnEnable()
+    {
         videoEvents.OnVideoFinished.AddListener(OnComplete);
     }
 

@@ -21,7 +21,7 @@ public class StorySceneSwitch : SwitchDictionary<StorySceneSwitchItem>
         StoryScene newScene = Instantiate(
             StoryScenePrefab,
             new Vector3(),
-            new Quaternion(),
+            Quaternion.identity,
             transform
         );
         

@@ -24,8 +24,9 @@ public class Zoom : MonoBehaviour
     /// </summary>
     public void Reset()
     {
-        ResetCamera();
-        ZoomUI.Reset();
+        // Fields are unassigned when the editor resets the component.
+        if (ZoomCamera) ResetCamera();
+        if (ZoomUI) ZoomUI.Reset();
     }
 
     [Button(null, EButtonEnableMode.Always)]

@@ -9,8 +9,9 @@ public class ZoomUI : MonoBehaviour
     
     public void Reset()
     {
-        Hide();
-        UIHandle.ResetToOrigin();
+        // Fields are unassigned when the editor resets the component.
+        if (Panel) Hide();
+        if (UIHandle) UIHandle.ResetToOrigin();
     }
 
     public void Show()

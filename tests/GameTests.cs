@@ -32,6 +32,9 @@ public class GameTests : EngineTest
         var video = FindAnyObjectByType<VideoPlayer>();
         var fade = FindAnyObjectByType<TweenPanel>();
         Assert.True(video.isPlaying);
+        var splash = FindAnyObjectByType<Splash>();
+        splash.enabled = false;
+        splash.enabled = true;
 
         Host.Run(2f);
         Assert.False(video.isPlaying);
@@ -164,6 +167,7 @@ public class GameTests : EngineTest
         Host.MouseButton(false);
         Host.Frame();
         Assert.True(bubble == null);
+        Assert.Equal(0f, wave.GetComponent<CircleCollider2D>().radius);
 
         Host.MouseButton(true);
         Host.Run(0.5f);
