@@ -6,9 +6,9 @@ using UnityEngine;
 /// Runs just before default-order scripts, so all targets are off before their Start.
 /// </summary>
 [DefaultExecutionOrder(-5)]
-public abstract class SwitchDictionary<SwitchDictionaryItemBase> : MonoBehaviour
+public abstract class SwitchDictionary<T> : MonoBehaviour
 {
-    public SerializedDictionary<string, SwitchDictionaryItemBase> Targets = new SerializedDictionary<string, SwitchDictionaryItemBase>();
+    public SerializedDictionary<string, T> Targets = new SerializedDictionary<string, T>();
     [ReadOnly]
     public string CurrentKey;
 
@@ -48,7 +48,7 @@ public abstract class SwitchDictionary<SwitchDictionaryItemBase> : MonoBehaviour
         }
     }
 
-    protected abstract void SwitchItem(SwitchDictionaryItemBase item, bool state = true);
+    protected abstract void SwitchItem(T item, bool state = true);
 
     public virtual void FindTargets()
     {
@@ -57,7 +57,7 @@ public abstract class SwitchDictionary<SwitchDictionaryItemBase> : MonoBehaviour
 
     public void SwitchAll(bool state)
     {
-        foreach (SwitchDictionaryItemBase item in Targets.Values)
+        foreach (T item in Targets.Values)
         {
             SwitchItem(item, state);
         }
