@@ -48,7 +48,7 @@ public class UIClampPosition : MonoBehaviour
     private void UpdateTopLeft()
     {
         // With 1920x1080 and padding (10,10), the usable area is 1900x1060.
-        Vector2 resX = ScreenSizeReference - 2 * Padding;
+        Vector2 res = ScreenSizeReference - 2 * Padding;
         Vector2 position = rectTransform.anchoredPosition;
         // x becomes the right edge; y is replaced below with the bottom edge.
         Vector2 bottomEdge = position + rectTransform.sizeDelta;
@@ -66,16 +66,16 @@ public class UIClampPosition : MonoBehaviour
         }
         if (AlwaysFullyOnScreen)
         {
-            if (bottomEdge.x > resX.x)
+            if (bottomEdge.x > res.x)
             {
-                position.x -= bottomEdge.x - resX.x;
+                position.x -= bottomEdge.x - res.x;
             }
 
-            if (bottomEdge.y < resX.y * -1)
+            if (bottomEdge.y < res.y * -1)
             {
                 // Aligns the bottom to the limit: with usable height 1060 and height 100, y
                 // becomes -960.
-                position.y = -(resX.y - rectTransform.sizeDelta.y);
+                position.y = -(res.y - rectTransform.sizeDelta.y);
             }
         }
 
