@@ -28,8 +28,7 @@ public class StorySceneSwitch : SwitchDictionary<StorySceneSwitchItem>
         // Strip the (Clone) suffix from the instance name
         string name = newScene.name;
         // Assumes Instantiate appended "(Clone)", as Unity does for instances.
-        var newName = name.Substring(0, name.Length - "(Clone)".Length);
-        newScene.name = newName;
+        newScene.name = name.Substring(0, name.Length - "(Clone)".Length);
         
         AddSceneToTargets(newScene);
     }
